@@ -24,14 +24,15 @@ namespace SAP.Inventory
         public string PartTransfer(string payload, out string primaryKey)
         {
             primaryKey = "0";
+            _errorMessage = string.Empty;
             try
             {
                 IList<SapPartTransfer> partTransferList = JsonConvert.DeserializeObject<List<SapPartTransfer>>(payload);
+                _record = new SapPartTransfer();
                 if (partTransferList.Count > 0)
                 {
                     // Only the first element is imported; any further records in the array are
-                    // ignored. On an empty array the record from a previous call, or a blank one,
-                    // stays in use.
+                    // ignored. On an empty array the blank record stays in use.
                     _record = partTransferList[0];
                 }
 
@@ -39,8 +40,6 @@ namespace SAP.Inventory
                 // fails; it stays "0" only if parsing throws.
                 primaryKey = _record.PX_TRANSFER_PK;
 
-                // _errorMessage is an instance field and is not cleared here, so on a reused
-                // instance a message from an earlier call can carry over and be returned again.
                 if (ValidateRecord(ref _errorMessage))
                 {
 

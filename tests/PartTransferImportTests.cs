@@ -70,4 +70,14 @@ public class PartTransferImportTests
         Assert.Equal(IntegrationStringResources.ReferW604ReportMessage, Scalar("SELECT Message FROM IntegrationLog WHERE MessageType = 'Warning'"));
         Assert.Equal(1L, Scalar("SELECT count(*) FROM IntegrationLog WHERE MessageType = 'Error' AND Message LIKE 'Newtonsoft.Json.JsonSerializationException%'"));
     }
+
+    [Fact]
+    public void ReusedImporterStartsEachCallAfresh()
+    {
+        Assert.NotEqual("", _import.PartTransfer(Payload("PX_TRANSFERQTY", 0), out _));
+        Assert.Equal("", _import.PartTransfer(Payload(), out _));
+        Assert.NotEqual("", _import.PartTransfer("[]", out _));
+        Assert.Equal("S01=8,S02=2", Stock());
+        Assert.Equal(1L, Scalar("SELECT count(*) FROM PartTransfer"));
+    }
 }
