@@ -44,11 +44,10 @@ namespace SAP.Inventory
                 {
 
                     // Only the first two characters of each bin value pick the storeroom; the full
-                    // value is kept as the bin location in SavePartTransferInOut. ValidateRecord
-                    // has rejected blank values, but a one-character value makes Substring throw,
-                    // which ends in the general catch.
-                    var fromStoreroom = BusinessHelper.StoreroomGet(_record.PX_PLANTNUMBER, _record.PX_PARTSTROOMOUT.Substring(0, 2));
-                    var toStoreroom = BusinessHelper.StoreroomGet(_record.PX_PLANTNUMBER, _record.PX_PARTSTRROOMIN.Substring(0, 2));
+                    // value is kept as the bin location in SavePartTransferInOut. A one-character
+                    // value is looked up whole.
+                    var fromStoreroom = BusinessHelper.StoreroomGet(_record.PX_PLANTNUMBER, _record.PX_PARTSTROOMOUT.Substring(0, Math.Min(2, _record.PX_PARTSTROOMOUT.Length)));
+                    var toStoreroom = BusinessHelper.StoreroomGet(_record.PX_PLANTNUMBER, _record.PX_PARTSTRROOMIN.Substring(0, Math.Min(2, _record.PX_PARTSTRROOMIN.Length)));
                     
 
                     if (string.IsNullOrWhiteSpace(fromStoreroom.StoreroomCode))
